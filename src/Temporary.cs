@@ -1,0 +1,23 @@
+[System.Serializable]
+public class Temporary : UnityEngine.MonoBehaviour
+{
+  public float lifetime;
+
+  public Temporary()
+  {
+    this.lifetime = 10f;
+  }
+
+  public virtual new void Update()
+  {
+    this.lifetime -= UnityEngine.Time.deltaTime;
+    if ((this.lifetime <= ((float) 0)))
+    {
+      UnityEngine.Object.Destroy(this.gameObject);
+    }
+  }
+
+  public virtual new void Main()
+  {
+  }
+}
