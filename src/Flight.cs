@@ -169,7 +169,7 @@ public class Flight : UnityEngine.MonoBehaviour
     this.explodesound.audio.Play();
     this.enginehum.audio.Stop();
     // Passes the distance to TweetButton and switches Update into the tumbling crashed state.
-    this.tweet.SendMessage("show", this.distance);
+    this.tweet.SendMessage("show", UnityEngine.Mathf.FloorToInt(this.distance));
     this.crashed = true;
   }
 
