@@ -50,9 +50,10 @@ namespace UnityEngine
       }
       dying.ForEach(remove);
       dying.Clear();
-      scripts_now().ForEach(s => call(s, "OnPreRender", null));
+      List<MonoBehaviour> drawing = scripts_now();
+      drawing.ForEach(s => call(s, "OnPreRender", null));
       render?.Invoke();
-      scripts_now().ForEach(s => call(s, "OnPostRender", null));
+      drawing.ForEach(s => call(s, "OnPostRender", null));
       if (next_level >= 0)
       {
         load(next_level);
