@@ -119,7 +119,7 @@ public class Extruder : UnityEngine.MonoBehaviour
       this.tris = new UnityScript.Lang.Array();
       bool passive_loop = true;
 
-      while (passive_loop)
+      while (passive_loop && (this.verts.length > 0))
       {
         UnityEngine.Vector3 first_vert;
         first_vert = ((UnityEngine.Vector3)this.verts[0]);
@@ -153,35 +153,35 @@ public class Extruder : UnityEngine.MonoBehaviour
         UnityEngine.Debug.Log((object)((("TARGET CHANGE: " + this.current_target) + "      ") + this.next_target));
       }
 
-      // Steps each Euler component toward the new heading by the normalized component divided by
-      // lerprate. As lerprate shrinks the turns get sharper.
+      // Steps each Euler component toward the new heading by the normalized component's size divided
+      // by lerprate. As lerprate shrinks the turns get sharper.
       if ((this.current_target != this.next_target))
       {
         if (((this.current_target.x - this.next_target.x) > (float)0))
         {
-          this.current_target.x = (this.current_target.x - (this.next_target.normalized.x / this.lerprate));
+          this.current_target.x = (this.current_target.x - (UnityEngine.Mathf.Abs(this.next_target.normalized.x) / this.lerprate));
         }
         else
         {
-          this.current_target.x = (this.current_target.x + (this.next_target.normalized.x / this.lerprate));
+          this.current_target.x = (this.current_target.x + (UnityEngine.Mathf.Abs(this.next_target.normalized.x) / this.lerprate));
         }
 
         if (((this.current_target.y - this.next_target.y) > (float)0))
         {
-          this.current_target.y = (this.current_target.y - (this.next_target.normalized.y / this.lerprate));
+          this.current_target.y = (this.current_target.y - (UnityEngine.Mathf.Abs(this.next_target.normalized.y) / this.lerprate));
         }
         else
         {
-          this.current_target.y = (this.current_target.y + (this.next_target.normalized.y / this.lerprate));
+          this.current_target.y = (this.current_target.y + (UnityEngine.Mathf.Abs(this.next_target.normalized.y) / this.lerprate));
         }
 
         if (((this.current_target.z - this.next_target.z) > (float)0))
         {
-          this.current_target.z = (this.current_target.z - (this.next_target.normalized.z / this.lerprate));
+          this.current_target.z = (this.current_target.z - (UnityEngine.Mathf.Abs(this.next_target.normalized.z) / this.lerprate));
         }
         else
         {
-          this.current_target.z = (this.current_target.z + (this.next_target.normalized.z / this.lerprate));
+          this.current_target.z = (this.current_target.z + (UnityEngine.Mathf.Abs(this.next_target.normalized.z) / this.lerprate));
         }
       }
 
@@ -267,17 +267,17 @@ public class Extruder : UnityEngine.MonoBehaviour
       this.offsettimer = (UnityEngine.Time.time + UnityEngine.Random.Range(3f, 6f));
     }
 
-    // Offset moves toward its target by next_offset/40 per ring, e.g. 1.5 degrees for a target of
+    // Offset moves toward its target by |next_offset|/40 per ring, e.g. 1.5 degrees for a target of
     // 60. It snaps to the target once within one step.
     if (((UnityEngine.Mathf.Abs((this.offset - this.next_offset)) - UnityEngine.Mathf.Abs((this.next_offset / 40f))) > (float)0))
     {
       if (((this.offset - this.next_offset) > (float)0))
       {
-        this.offset -= (this.next_offset / 40f);
+        this.offset -= UnityEngine.Mathf.Abs((this.next_offset / 40f));
       }
       else
       {
-        this.offset += (this.next_offset / 40f);
+        this.offset += UnityEngine.Mathf.Abs((this.next_offset / 40f));
       }
     }
     else

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -61,6 +62,14 @@ public class Jobs
     Assert.InRange(Vector3.Distance(newest_ring(vertices), cam.position), 299f, 306f);
     Assert.InRange(Vector3.Distance(vertices[0], cam.position), 40f, 50f);
     Assert.All(mesh.triangles, i => Assert.InRange(i, 0, vertices.Length - 1));
+    // From straight on, a heading with negative components is reached and held, one step a ring.
+    BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
+    typeof(Extruder).GetField("next_target", field).SetValue(tunnel, new Vector3(-5f, -5f, -5f));
+    typeof(Extruder).GetField("current_target", field).SetValue(tunnel, Vector3.zero);
+    typeof(Extruder).GetField("dir_timer", field).SetValue(tunnel, Time.time + 100f);
+    play("300");
+    Vector3 heading = (Vector3)typeof(Extruder).GetField("current_target", field).GetValue(tunnel);
+    Assert.All(new float[] { heading.x, heading.y, heading.z }, c => Assert.InRange(c, -5.5f, -4.5f));
   }
 
   [Fact]
