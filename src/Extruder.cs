@@ -93,16 +93,16 @@ public class Extruder : UnityEngine.MonoBehaviour
     // shared asset.
     this.mesh = ((UnityEngine.MeshFilter)this.GetComponent(typeof(UnityEngine.MeshFilter))).mesh;
     {
-      int iterator_0 = 0;
+      int ring = 0;
 
       // Seeds 25 straight rings 5 units apart along +x, so the tunnel runs to x = 125 before
       // steering starts.
-      while ((iterator_0 < 25))
+      while ((ring < 25))
       {
         this.current_origin = (this.current_origin + new UnityEngine.Vector3(((float) 5), (float)0, (float)0));
         this.make_ring(this.current_origin);
         this.previous_origin = this.current_origin;
-        ++iterator_0;
+        ++ring;
       }
     }
   }
@@ -117,9 +117,9 @@ public class Extruder : UnityEngine.MonoBehaviour
       this.mesh.Clear();
       // Triangles are rebuilt from scratch each time, because shifting verts changes every index.
       this.tris = new UnityScript.Lang.Array();
-      bool passive_loop = true;
+      bool dropping = true;
 
-      while (passive_loop && (this.verts.length > 0))
+      while (dropping && (this.verts.length > 0))
       {
         UnityEngine.Vector3 first_vert;
         first_vert = ((UnityEngine.Vector3)this.verts[0]);
@@ -128,18 +128,18 @@ public class Extruder : UnityEngine.MonoBehaviour
         // aligned.
         if (((UnityEngine.Vector3.Distance(first_vert, this.cam.transform.position) - (float)50) <= (float)0))
         {
-          passive_loop = false;
+          dropping = false;
         }
         else
         {
           {
-            int iterator_1 = 0;
+            int seg = 0;
 
-            while ((iterator_1 < this.num_segs))
+            while ((seg < this.num_segs))
             {
               this.verts.Shift();
               this.uvs.Shift();
-              ++iterator_1;
+              ++seg;
             }
           }
         }
@@ -288,9 +288,9 @@ public class Extruder : UnityEngine.MonoBehaviour
     for (float u = ((float) 0); ((u - ((float) this.num_segs)) < (float)0); ++u)
     {
       // Vertices are spaced 360/num_segs degrees apart, which is 60 degrees for 6 segments.
-      float theclip = (((360f / ((float) this.num_segs)) * u) + 1f) + this.offset;
+      float angle = (((360f / ((float) this.num_segs)) * u) + 1f) + this.offset;
       UnityEngine.Vector3 point = this.current_radius * UnityEngine.Vector3.up;
-      point = UnityEngine.Quaternion.Euler(theclip, (float)0, (float)0) * point;
+      point = UnityEngine.Quaternion.Euler(angle, (float)0, (float)0) * point;
       point = UnityEngine.Quaternion.Euler(this.current_target) * point;
       point += origin;
       this.verts.push(point);
@@ -311,18 +311,18 @@ public class Extruder : UnityEngine.MonoBehaviour
   public virtual new void connect_rings()
   {
     {
-      int iterator_2 = 0;
+      int i = 0;
 
       // The bound stops one short so that i+num_segs+1 stays inside verts.
-      while ((iterator_2 < (this.verts.length - this.num_segs - 1)))
+      while ((i < (this.verts.length - this.num_segs - 1)))
       {
-        this.tris.push(iterator_2);
-        this.tris.push((iterator_2 + this.num_segs));
-        this.tris.push((iterator_2 + 1));
-        this.tris.push((iterator_2 + 1));
-        this.tris.push((iterator_2 + this.num_segs));
-        this.tris.push((iterator_2 + this.num_segs + 1));
-        ++iterator_2;
+        this.tris.push(i);
+        this.tris.push((i + this.num_segs));
+        this.tris.push((i + 1));
+        this.tris.push((i + 1));
+        this.tris.push((i + this.num_segs));
+        this.tris.push((i + this.num_segs + 1));
+        ++i;
       }
     }
   }
@@ -337,14 +337,14 @@ public class Extruder : UnityEngine.MonoBehaviour
     int potatocount = UnityEngine.Random.Range(1, UnityEngine.Mathf.FloorToInt(this.potatoclustersize));
 
     {
-      int iterator_3 = 0;
+      int spawned = 0;
 
-      while ((iterator_3 < potatocount))
+      while ((spawned < potatocount))
       {
         UnityEngine.GameObject potato = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.potato_prefab, (this.current_origin + new UnityEngine.Vector3(UnityEngine.Random.Range((-this.current_radius / 1.5f), (this.current_radius / 1.5f)), UnityEngine.Random.Range((-this.current_radius / 1.5f), (this.current_radius / 1.5f)), UnityEngine.Random.Range((-this.current_radius / 1.5f), (this.current_radius / 1.5f)))), UnityEngine.Quaternion.identity);
         // Each potato gets a random uniform scale from 2 to 10.
         potato.transform.localScale = (UnityEngine.Vector3.one * UnityEngine.Random.Range(2f, 10f));
-        ++iterator_3;
+        ++spawned;
       }
     }
   }
