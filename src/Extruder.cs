@@ -74,14 +74,14 @@ public class Extruder : UnityEngine.MonoBehaviour
     this.num_segs = 6;
     this.previous_origin = UnityEngine.Vector3.zero;
     this.current_origin = UnityEngine.Vector3.zero;
-    this.current_target = new UnityEngine.Vector3(((float) 0), (float)0, ((float) 0));
+    this.current_target = UnityEngine.Vector3.zero;
     this.lerprate = 2f;
     this.lerpratelimit = 0.5f;
     this.potatorate = 0.05f;
     this.potatoclustersize = 2f;
     this.maxpotatorate = 0.5f;
     this.maxpotatoclustersize = 9f;
-    this.minmaxoffset = new UnityEngine.Vector2(((float) -60), ((float) 60));
+    this.minmaxoffset = new UnityEngine.Vector2(-60f, 60f);
     this.verts = new UnityScript.Lang.Array();
     this.tris = new UnityScript.Lang.Array();
     this.uvs = new UnityScript.Lang.Array();
@@ -99,7 +99,7 @@ public class Extruder : UnityEngine.MonoBehaviour
       // steering starts.
       while ((ring < 25))
       {
-        this.current_origin = (this.current_origin + new UnityEngine.Vector3(((float) 5), (float)0, (float)0));
+        this.current_origin = (this.current_origin + new UnityEngine.Vector3(5f, 0f, 0f));
         this.make_ring(this.current_origin);
         this.previous_origin = this.current_origin;
         ++ring;
@@ -112,7 +112,7 @@ public class Extruder : UnityEngine.MonoBehaviour
     this.modified = false;
     // Grows at most one ring per frame, and only while the newest ring is within 300 units of the
     // camera.
-    if (((UnityEngine.Vector3.Distance(this.previous_origin, this.cam.transform.position) - (float)300) < (float)0))
+    if (((UnityEngine.Vector3.Distance(this.previous_origin, this.cam.transform.position) - 300f) < 0f))
     {
       this.mesh.Clear();
       // Triangles are rebuilt from scratch each time, because shifting verts changes every index.
@@ -126,7 +126,7 @@ public class Extruder : UnityEngine.MonoBehaviour
         // Oldest rings are dropped while their first vertex lies more than 50 units from the
         // camera. A ring is num_segs vertices, so verts and uvs shift together to keep them
         // aligned.
-        if (((UnityEngine.Vector3.Distance(first_vert, this.cam.transform.position) - (float)50) <= (float)0))
+        if (((UnityEngine.Vector3.Distance(first_vert, this.cam.transform.position) - 50f) <= 0f))
         {
           dropping = false;
         }
@@ -145,19 +145,19 @@ public class Extruder : UnityEngine.MonoBehaviour
         }
       }
 
-      if (((UnityEngine.Time.time - this.dir_timer) > (float)0))
+      if (((UnityEngine.Time.time - this.dir_timer) > 0f))
       {
         // Picks a new heading every 3 to 9 whole seconds. The int overload of Range excludes 10.
         this.dir_timer = (UnityEngine.Time.time + UnityEngine.Random.Range(3, 10));
-        this.next_target = new UnityEngine.Vector3(UnityEngine.Random.Range(((float) -90), (float)90), UnityEngine.Random.Range(((float) -90), (float)90), UnityEngine.Random.Range(((float) -90), (float)90));
-        UnityEngine.Debug.Log((object)((("TARGET CHANGE: " + this.current_target) + "      ") + this.next_target));
+        this.next_target = new UnityEngine.Vector3(UnityEngine.Random.Range(-90f, 90f), UnityEngine.Random.Range(-90f, 90f), UnityEngine.Random.Range(-90f, 90f));
+        UnityEngine.Debug.Log((("TARGET CHANGE: " + this.current_target) + "      ") + this.next_target);
       }
 
       // Steps each Euler component toward the new heading by the normalized component's size divided
       // by lerprate. As lerprate shrinks the turns get sharper.
       if ((this.current_target != this.next_target))
       {
-        if (((this.current_target.x - this.next_target.x) > (float)0))
+        if (((this.current_target.x - this.next_target.x) > 0f))
         {
           this.current_target.x = (this.current_target.x - (UnityEngine.Mathf.Abs(this.next_target.normalized.x) / this.lerprate));
         }
@@ -166,7 +166,7 @@ public class Extruder : UnityEngine.MonoBehaviour
           this.current_target.x = (this.current_target.x + (UnityEngine.Mathf.Abs(this.next_target.normalized.x) / this.lerprate));
         }
 
-        if (((this.current_target.y - this.next_target.y) > (float)0))
+        if (((this.current_target.y - this.next_target.y) > 0f))
         {
           this.current_target.y = (this.current_target.y - (UnityEngine.Mathf.Abs(this.next_target.normalized.y) / this.lerprate));
         }
@@ -175,7 +175,7 @@ public class Extruder : UnityEngine.MonoBehaviour
           this.current_target.y = (this.current_target.y + (UnityEngine.Mathf.Abs(this.next_target.normalized.y) / this.lerprate));
         }
 
-        if (((this.current_target.z - this.next_target.z) > (float)0))
+        if (((this.current_target.z - this.next_target.z) > 0f))
         {
           this.current_target.z = (this.current_target.z - (UnityEngine.Mathf.Abs(this.next_target.normalized.z) / this.lerprate));
         }
@@ -185,7 +185,7 @@ public class Extruder : UnityEngine.MonoBehaviour
         }
       }
 
-      if (((UnityEngine.Time.time - this.rad_timer) > (float)0))
+      if (((UnityEngine.Time.time - this.rad_timer) > 0f))
       {
         this.rad_timer = (UnityEngine.Time.time + UnityEngine.Random.Range(3f, 6f));
         this.radius = UnityEngine.Random.Range(this.radiusmin, this.radiusmax);
@@ -195,7 +195,7 @@ public class Extruder : UnityEngine.MonoBehaviour
       // e.g. 0.4 units per ring for a goal of 20.
       if ((((this.current_radius > (this.radius + 0.2f)) || ((this.current_radius - this.radius) < (-0.2f)))))
       {
-        if (((this.radius - this.current_radius) > (float)0))
+        if (((this.radius - this.current_radius) > 0f))
         {
           this.current_radius += (this.radius / 50f);
         }
@@ -206,7 +206,7 @@ public class Extruder : UnityEngine.MonoBehaviour
       }
 
       // Each new ring sits 5 units along the current heading from the previous origin.
-      this.current_origin += (UnityEngine.Quaternion.Euler(this.current_target) * new UnityEngine.Vector3(((float) 5), (float)0, (float)0));
+      this.current_origin += (UnityEngine.Quaternion.Euler(this.current_target) * new UnityEngine.Vector3(5f, 0f, 0f));
       this.make_ring(this.current_origin);
       this.connect_rings();
       this.previous_origin = this.current_origin;
@@ -221,35 +221,35 @@ public class Extruder : UnityEngine.MonoBehaviour
       this.mesh.triangles = (int[])this.tris.ToBuiltin(typeof(int));
       this.mesh.uv = (UnityEngine.Vector2[])this.uvs.ToBuiltin(typeof(UnityEngine.Vector2));
       this.mesh.RecalculateNormals();
-      ((UnityEngine.MeshCollider)this.GetComponent(typeof(UnityEngine.MeshCollider))).sharedMesh = ((UnityEngine.Mesh)null);
+      ((UnityEngine.MeshCollider)this.GetComponent(typeof(UnityEngine.MeshCollider))).sharedMesh = null;
       ((UnityEngine.MeshCollider)this.GetComponent(typeof(UnityEngine.MeshCollider))).sharedMesh = this.mesh;
     }
 
     // Difficulty ramps per second. lerprate goes 2 to 0.5 in about 300 s, radiusmin 7 to 5 in
     // about 2000 s, and radiusmax 25 to 10 in about 5000 s.
-    if (((this.lerprate - this.lerpratelimit) > (float)0))
+    if (((this.lerprate - this.lerpratelimit) > 0f))
     {
       this.lerprate -= (0.005f * UnityEngine.Time.deltaTime);
     }
 
-    if (((this.radiusmin - this.minradiusmin) > (float)0))
+    if (((this.radiusmin - this.minradiusmin) > 0f))
     {
       this.radiusmin -= (0.001f * UnityEngine.Time.deltaTime);
     }
 
-    if (((this.radiusmax - this.minradiusmax) > (float)0))
+    if (((this.radiusmax - this.minradiusmax) > 0f))
     {
       this.radiusmax -= (0.003f * UnityEngine.Time.deltaTime);
     }
 
     // Potato spawn chance per ring rises from 0.05 to 0.5 in about 225 s. Cluster size rises from
     // 2 to 9 in about 350 s.
-    if (((this.potatorate - this.maxpotatorate) < (float)0))
+    if (((this.potatorate - this.maxpotatorate) < 0f))
     {
       this.potatorate += (0.002f * UnityEngine.Time.deltaTime);
     }
 
-    if (((this.potatoclustersize - this.maxpotatoclustersize) < (float)0))
+    if (((this.potatoclustersize - this.maxpotatoclustersize) < 0f))
     {
       this.potatoclustersize += (0.02f * UnityEngine.Time.deltaTime);
     }
@@ -261,7 +261,7 @@ public class Extruder : UnityEngine.MonoBehaviour
   /// </summary>
   public virtual new void make_ring(UnityEngine.Vector3 origin)
   {
-    if (((UnityEngine.Time.time - this.offsettimer) > (float)0))
+    if (((UnityEngine.Time.time - this.offsettimer) > 0f))
     {
       this.next_offset = UnityEngine.Random.Range(this.minmaxoffset.x, this.minmaxoffset.y);
       this.offsettimer = (UnityEngine.Time.time + UnityEngine.Random.Range(3f, 6f));
@@ -269,9 +269,9 @@ public class Extruder : UnityEngine.MonoBehaviour
 
     // Offset moves toward its target by |next_offset|/40 per ring, e.g. 1.5 degrees for a target of
     // 60. It snaps to the target once within one step.
-    if (((UnityEngine.Mathf.Abs((this.offset - this.next_offset)) - UnityEngine.Mathf.Abs((this.next_offset / 40f))) > (float)0))
+    if (((UnityEngine.Mathf.Abs((this.offset - this.next_offset)) - UnityEngine.Mathf.Abs((this.next_offset / 40f))) > 0f))
     {
-      if (((this.offset - this.next_offset) > (float)0))
+      if (((this.offset - this.next_offset) > 0f))
       {
         this.offset -= UnityEngine.Mathf.Abs((this.next_offset / 40f));
       }
@@ -285,12 +285,12 @@ public class Extruder : UnityEngine.MonoBehaviour
       this.offset = this.next_offset;
     }
 
-    for (float u = ((float) 0); ((u - ((float) this.num_segs)) < (float)0); ++u)
+    for (float u = 0f; ((u - this.num_segs) < 0f); ++u)
     {
       // Vertices are spaced 360/num_segs degrees apart, which is 60 degrees for 6 segments.
-      float angle = (((360f / ((float) this.num_segs)) * u) + 1f) + this.offset;
+      float angle = (((360f / this.num_segs) * u) + 1f) + this.offset;
       UnityEngine.Vector3 point = this.current_radius * UnityEngine.Vector3.up;
-      point = UnityEngine.Quaternion.Euler(angle, (float)0, (float)0) * point;
+      point = UnityEngine.Quaternion.Euler(angle, 0f, 0f) * point;
       point = UnityEngine.Quaternion.Euler(this.current_target) * point;
       point += origin;
       this.verts.push(point);
@@ -298,7 +298,7 @@ public class Extruder : UnityEngine.MonoBehaviour
     }
 
     // Each ring rolls once for potatoes, with probability potatorate.
-    if (((UnityEngine.Random.value - this.potatorate) < (float)0))
+    if (((UnityEngine.Random.value - this.potatorate) < 0f))
     {
       this.make_potatoes();
     }

@@ -25,10 +25,10 @@ public class PotatoTumble : UnityEngine.MonoBehaviour
 
   public virtual new void Update()
   {
-    this.transform.rotation = UnityEngine.Quaternion.Lerp(this.transform.rotation, (this.transform.rotation * this.tumble), (UnityEngine.Time.timeScale / ((float) 3)));
+    this.transform.rotation = UnityEngine.Quaternion.Lerp(this.transform.rotation, (this.transform.rotation * this.tumble), (UnityEngine.Time.timeScale / 3f));
     this.transform.position = (this.transform.position + (this.motion * UnityEngine.Time.deltaTime));
     // Potatoes more than 400 units from the camera are destroyed to bound the object count.
-    if (((UnityEngine.Vector3.Distance(this.ship.transform.position, this.transform.position) - (float)400) > (float)0))
+    if (((UnityEngine.Vector3.Distance(this.ship.transform.position, this.transform.position) - 400f) > 0f))
     {
       UnityEngine.Object.Destroy(this.gameObject);
     }

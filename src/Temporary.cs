@@ -11,7 +11,7 @@ public class Temporary : UnityEngine.MonoBehaviour
   public virtual new void Update()
   {
     this.lifetime -= UnityEngine.Time.deltaTime;
-    if ((this.lifetime <= ((float) 0)))
+    if ((this.lifetime <= 0f))
     {
       UnityEngine.Object.Destroy(this.gameObject);
     }

@@ -25,7 +25,7 @@ public class TweetButton : UnityEngine.MonoBehaviour
 
   public virtual new void Start()
   {
-    this.guiText.material.color = new UnityEngine.Color(0.7f, 0.7f, 0.7f, ((float) 1));
+    this.guiText.material.color = new UnityEngine.Color(0.7f, 0.7f, 0.7f, 1f);
     this.hide();
   }
 
@@ -38,20 +38,20 @@ public class TweetButton : UnityEngine.MonoBehaviour
     this.distance = dist;
     UnityEngine.Vector2 offset = this.guiText.pixelOffset;
     // Moving the y offset between 13 and -13 shows and hides the label without disabling it.
-    offset.y = (float) 13;
+    offset.y = 13f;
     this.guiText.pixelOffset = offset;
   }
 
   public virtual new void hide()
   {
     UnityEngine.Vector2 offset = this.guiText.pixelOffset;
-    offset.y = (float) -13;
+    offset.y = -13f;
     this.guiText.pixelOffset = offset;
   }
 
   public virtual new void OnMouseDown()
   {
-    UnityEngine.Debug.Log((object)"Tweeting");
+    UnityEngine.Debug.Log("Tweeting");
     // The int overload excludes 9, so each of the nine texts, 0 to 8, can come up.
     int what = UnityEngine.Random.Range(0, 9);
     if ((what == 0))
