@@ -186,9 +186,8 @@ public class Flight : UnityEngine.MonoBehaviour
     }
     else
     {
-      float width = ((this.distance / this.bestdistance) * this.scorelinemaxwidth);
       UnityEngine.Rect inset = this.scoreline.guiTexture.pixelInset;
-      inset.width = width;
+      inset.width = ((this.distance / this.bestdistance) * this.scorelinemaxwidth);
       this.scoreline.guiTexture.pixelInset = inset;
     }
   }
