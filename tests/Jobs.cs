@@ -26,6 +26,7 @@ public class Jobs
   private static GameObject[] all(string name) => Engine.scene.Where(g => g.name == name).ToArray();
   private static float tweet_y => GameObject.Find("Tweet").guiText.pixelOffset.y;
   private static Extruder tunnel => (Extruder)GameObject.Find("Tunnel").GetComponent(typeof(Extruder));
+  private static FieldInfo tunnel_field(string name) => typeof(Extruder).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
   private static Vector3 newest_ring(Vector3[] vertices) => vertices.Skip(vertices.Length - 6).Aggregate(Vector3.zero, (sum, v) => sum + v) / 6f;
   private static string play(params string[] lines) => printed(() => lines.ToList().ForEach(Program.play));
 
@@ -63,12 +64,11 @@ public class Jobs
     Assert.InRange(Vector3.Distance(vertices[0], cam.position), 40f, 50f);
     Assert.All(mesh.triangles, i => Assert.InRange(i, 0, vertices.Length - 1));
     // From straight on, a heading with negative components is reached and held, one step a ring.
-    BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
-    typeof(Extruder).GetField("next_target", field).SetValue(tunnel, new Vector3(-5f, -5f, -5f));
-    typeof(Extruder).GetField("current_target", field).SetValue(tunnel, Vector3.zero);
-    typeof(Extruder).GetField("dir_timer", field).SetValue(tunnel, Time.time + 100f);
+    tunnel_field("next_target").SetValue(tunnel, new Vector3(-5f, -5f, -5f));
+    tunnel_field("current_target").SetValue(tunnel, Vector3.zero);
+    tunnel_field("dir_timer").SetValue(tunnel, Time.time + 100f);
     play("300");
-    Vector3 heading = (Vector3)typeof(Extruder).GetField("current_target", field).GetValue(tunnel);
+    Vector3 heading = (Vector3)tunnel_field("current_target").GetValue(tunnel);
     Assert.All(new float[] { heading.x, heading.y, heading.z }, c => Assert.InRange(c, -5.5f, -4.5f));
   }
 
