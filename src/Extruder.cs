@@ -153,8 +153,8 @@ public class Extruder : UnityEngine.MonoBehaviour
         UnityEngine.Debug.Log((("TARGET CHANGE: " + this.current_target) + "      ") + this.next_target);
       }
 
-      // Steps each Euler component toward the new heading by the normalized component's size divided
-      // by lerprate. As lerprate shrinks the turns get sharper.
+      // Steps each Euler component toward the new heading by the normalized component's size
+      // divided by lerprate. As lerprate shrinks the turns get sharper.
       if ((this.current_target != this.next_target))
       {
         if (((this.current_target.x - this.next_target.x) > 0f))
